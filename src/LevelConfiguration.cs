@@ -278,3 +278,277 @@ public class LevelDefinitionsLevel
         }
     }
 }
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.1432")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+public class LevelDefinitionsLevelPowerBlockTypes
+{
+
+    private string numberOfPowerBlocksField;
+    private LevelDefinitionsLevelPowerBlockTypesPowerBlock[] powerBlockField;
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string NumberOfPowerBlocks
+    {
+        get
+        {
+            return this.numberOfPowerBlocksField;
+        }
+        set
+        {
+            this.numberOfPowerBlocksField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute("PowerBlock", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public LevelDefinitionsLevelPowerBlockTypesPowerBlock[] PowerBlock
+    {
+        get
+        {
+            return this.powerBlockField;
+        }
+        set
+        {
+            this.powerBlockField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.1432")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+public class LevelDefinitionsLevelPowerBlockTypesPowerBlock
+{
+
+    private string valueField;
+
+    [System.Xml.Serialization.XmlTextAttribute()]
+    public string Value
+    {
+        get
+        {
+            return this.valueField;
+        }
+        set
+        {
+            this.valueField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.1432")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+public class LevelDefinitionsLevelPossibleBlocksBlock
+{
+
+    private string numberField;
+    private string nameField;
+    private string typeField;
+    private string imagePathField;
+    private string imagePathRightField;
+    private string imagePathLeftField;
+    private string imagePathActiveField;
+    private string pointValueField;
+    private string probabilityField;
+    private LevelDefinitionsLevelPossibleBlocksBlockAnimation[] animationField;
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Number
+    {
+        get
+        {
+            return this.numberField;
+        }
+        set
+        {
+            this.numberField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Name
+    {
+        get
+        {
+            return this.nameField;
+        }
+        set
+        {
+            this.nameField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Type
+    {
+        get
+        {
+            return this.typeField;
+        }
+        set
+        {
+            this.typeField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string ImagePath
+    {
+        get
+        {
+            return this.imagePathField;
+        }
+        set
+        {
+            this.imagePathField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string ImagePathRight
+    {
+        get
+        {
+            return this.imagePathRightField;
+        }
+        set
+        {
+            this.imagePathRightField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string ImagePathLeft
+    {
+        get
+        {
+            return this.imagePathLeftField;
+        }
+        set
+        {
+            this.imagePathLeftField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string ImagePathActive
+    {
+        get
+        {
+            return this.imagePathActiveField;
+        }
+        set
+        {
+            this.imagePathActiveField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string PointValue
+    {
+        get
+        {
+            return this.pointValueField;
+        }
+        set
+        {
+            this.pointValueField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string Probability
+    {
+        get
+        {
+            return this.probabilityField;
+        }
+        set
+        {
+            this.probabilityField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute("Animation", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public LevelDefinitionsLevelPossibleBlocksBlockAnimation[] Animation
+    {
+        get
+        {
+            return this.animationField;
+        }
+        set
+        {
+            this.animationField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.1432")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+public class LevelDefinitionsLevelPossibleBlocksBlockAnimation
+{
+
+    private string maxFramesField;
+    private LevelDefinitionsLevelPossibleBlocksBlockAnimationFrame[] frameField;
+
+    [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public string MaxFrames
+    {
+        get
+        {
+            return this.maxFramesField;
+        }
+        set
+        {
+            this.maxFramesField = value;
+        }
+    }
+
+    [System.Xml.Serialization.XmlElementAttribute("Frame", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public LevelDefinitionsLevelPossibleBlocksBlockAnimationFrame[] Frame
+    {
+        get
+        {
+            return this.frameField;
+        }
+        set
+        {
+            this.frameField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.1432")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+public class LevelDefinitionsLevelPossibleBlocksBlockAnimationFrame
+{
+
+    private string valueField;
+
+    [System.Xml.Serialization.XmlTextAttribute()]
+    public string Value
+    {
+        get
+        {
+            return this.valueField;
+        }
+        set
+        {
+            this.valueField = value;
+        }
+    }
+}

@@ -54,7 +54,7 @@ namespace AldaTec.resistanceBlocks
             GlobalObjects.StaticDefinitionDocument = new XmlDocument(); // The settings document, to be loaded
             // The path is relative to the working directory, not to Content. A missing file throws
             // inside the constructor, before any window opens.
-            GlobalObjects.StaticDefinitionDocument.Load("Engine\\LevelBuilder\\StaticDefinitions.xml");
+            GlobalObjects.StaticDefinitionDocument.Load("Engine/LevelBuilder/StaticDefinitions.xml");
             GlobalObjects.CurrentObjectTracker = new ObjectTracker(); // The current object tracker (start-up)
             // The tracker's object list is created here so later start-up steps can add to it.
             GlobalObjects.CurrentObjectTracker.CurrentObjects = new List<object>(); // Make a new object list
@@ -274,7 +274,7 @@ namespace AldaTec.resistanceBlocks
 
             // HUD text is offset by the title-safe margins, so Position is relative to the safe
             // area rather than to the screen corner.
-            foreach (HUD.HUDParameters hud in GlobalObjects.CurrentObjectTracker.CurrentHUDParameters)
+            foreach (Engine.HUD.HUDParameters hud in GlobalObjects.CurrentObjectTracker.CurrentHUDParameters)
             { // Draw the interface
                 spriteBatch.DrawString(hud.Font,
                     hud.Text,

@@ -165,12 +165,12 @@ namespace AldaTec.resistanceBlocks.Engine
             //create a temporary 'sorted' list by X position for the available blocks.  The sort should ignore
             //flipping blocks
             List<DoubleBlock> sortedActiveBlocks = new List<DoubleBlock>();
-            // Only blocks in the cFlipLeftRight state go into the list. A block in any other state
+            // Only falling (Active) blocks go into the list. A block in any other state
             // is left out, so its index stays at -1.
             foreach (KeyValuePair<int, DoubleBlock> v in GlobalObjects.CurrentObjectTracker.ActiveBlocks)
             {
                 //sort without rotating items.  we should be free from worrying about that here
-                if (v.Value.CurrentState == DoubleBlock.FlipState.cFlipLeftRight)
+                if (v.Value.CurrentState == BlockBase.BlockState.Active)
                 {
                     sortedActiveBlocks.Add(v.Value);
                 }
@@ -207,7 +207,7 @@ namespace AldaTec.resistanceBlocks.Engine
             
             if (GlobalObjects.CurrentObjectTracker.ActiveBlocks.ContainsKey(GlobalObjects.activeBlockID))
             {
-                // IndexOf returns -1 if the active block was left out by the flip filter.
+                // IndexOf returns -1 if the active block was left out by the state filter.
                 currentIndex = sortedActiveBlocks.IndexOf(GlobalObjects.CurrentObjectTracker.ActiveBlocks[GlobalObjects.activeBlockID]);                
             }
 			

@@ -44,7 +44,7 @@ namespace AldaTec.resistanceBlocks.Engine
         public static Level BuildLevel(int levelNumber, int currentBlockShoot, bool firstLevel, Queue<DoubleBlock> nextBlocks, BlockLauncher mainBlockLanucher)
         {
             XmlDocument xml = new XmlDocument();
-            xml.Load("Content\\LevelDefinitions.xml");
+            xml.Load("Content/LevelDefinitions.xml");
 
             GlobalObjects.LevelDefinitionDocument = xml;
             Storage.LoadGame.LoadLevelDefinition();

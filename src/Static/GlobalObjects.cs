@@ -14,7 +14,6 @@ using AldaTec.resistanceBlocks.Engine;
 using Microsoft.Xna.Framework.GamerServices;
 using AldaTec.resistanceBlocks.Engine.Audio;
 using Microsoft.Xna.Framework.Storage;
-using AldaTec.resistanceBlocks.Engine.Containers;
 using AldaTec.resistanceBlocks.Engine.Menus;
 using SpriteSheetRuntime;
 using Microsoft.Xna.Framework.Input;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AldaTec.resistanceBlocks.Engine.BlockBuilder.Sprite;
-using AldaTec.resistanceBlocks.Static.Services;
 using System.Xml.Serialization;
 
 namespace AldaTec.resistanceBlocks.Engine.Animation

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using AldaTec.resistanceBlocks.Engine.BlockBuilder.Sprite;
 using System.Reflection.Emit;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -5,9 +5,7 @@ using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using AldaTec.resistanceBlocks.Static;
-using AldaTec.resistanceBlocks.Engine.BlockLauncher;
 using System.Threading;
-using AldaTec.resistanceBlocks.Screens;
 
 namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
 {
@@ -208,7 +206,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
             if (!IsRunningAnimation)
             {
                 //draw regular            
-                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPosition.X + HelperFunctions.ObserveTitleSafeX(), BlockPosition.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color(255, 255, 255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
+                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPosition.X + HelperFunctions.ObserveTitleSafeX(), BlockPosition.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
             }
             else
                 {
@@ -216,7 +214,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
                 mAlphaValue -= 4;
                 // Alpha falls by 4 per draw and is clamped to 0, so the fade from 255 ends after
                 // about 64 frames. The stored value keeps going negative.
-                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPosition.X + HelperFunctions.ObserveTitleSafeX(), BlockPosition.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color(255, 255, 255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
+                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPosition.X + HelperFunctions.ObserveTitleSafeX(), BlockPosition.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
                 
                 //draw slammer
                 GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Rectangle((int)BlockPosition.X + HelperFunctions.ObserveTitleSafeX(), (int)BlockPosition.Y + HelperFunctions.ObserveTitleSafeY(), (int)BlockSize.X, (int)BlockSize.Y), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle("BlockLauncher"), Color.White);
@@ -226,7 +224,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
             // the block's alpha so it fades along with it.
             if (GlobalObjects.ColorBlindMode)
             {
-                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPosition.X + HelperFunctions.ObserveTitleSafeX(), BlockPosition.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle("ColorBlind-"+Name), new Color(255, 255, 255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
+                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPosition.X + HelperFunctions.ObserveTitleSafeX(), BlockPosition.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle("ColorBlind-"+Name), new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
             
             }
         }
@@ -246,30 +244,30 @@ namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
                     // drawn at its native size, not scaled by BlockSize.
                     if (GlobalObjects.GamerPicture != null && this.Name == "Molotov")
                     {
-                        GlobalObjects.spriteBatchObject.Draw(GlobalObjects.GamerPicture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), new Color(255, 255, 255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)));
+                        GlobalObjects.spriteBatchObject.Draw(GlobalObjects.GamerPicture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)));
                     }
                     else
                     {
                         BlockImageNameCurrent = BlockImageName.Substring(BlockImageName.LastIndexOf("\\", StringComparison.CurrentCulture) + 1).Replace(".png", "");
-                        GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color(255, 255, 255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
+                        GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
                     }
                 }
                 else
                 {
                     // BlockImageName is null here, so LoadContent dereferences null.
                     LoadContent();
-                    GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color(255, 255, 255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
+                    GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
                 }
                 
             }
             else
             {                
-                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color(255, 255, 255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
+                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle(BlockImageNameCurrent), new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
             }
 
             if (GlobalObjects.ColorBlindMode)
             {
-                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle("ColorBlind-" + Name), new Color(255, 255, 255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
+                GlobalObjects.spriteBatchObject.Draw(GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].Texture, new Vector2(BlockPositionOnDeck.X + HelperFunctions.ObserveTitleSafeX(), BlockPositionOnDeck.Y + HelperFunctions.ObserveTitleSafeY()), GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle("ColorBlind-" + Name), new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)), 0.0f, Vector2.Zero, (BlockSize.X / 30), SpriteEffects.None, 0);
 
             }
         }

@@ -97,7 +97,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
                                                                     (int)BlockPosition.Y + HelperFunctions.ObserveTitleSafeY(),
                                                                     (int)BlockSize.X, (int)BlockSize.Y),
                                                                     GlobalObjects.AvailableLevelSpriteSheets[GlobalObjects.CurrentLevelName].SourceRectangle("BlockLauncher"),
-                                                                    new Color(0, 0, 0, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)));
+                                                                    new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Clamp(mAlphaValue, 0, 255)));
 
         }
 

@@ -8,7 +8,6 @@ using AldaTec.resistanceBlocks.Engine.Graphics;
 using AldaTec.resistanceBlocks.Static;
 using AldaTec.resistanceBlocks.Engine.Controls;
 using AldaTec.resistanceBlocks.Engine.Collision;
-using AldaTec.resistanceBlocks.Engine.Difficulty;
 
 namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
 {

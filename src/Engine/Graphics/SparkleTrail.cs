@@ -222,7 +222,7 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
                 // keeps dropping below zero and would otherwise wrap around.
                 GlobalObjects.spriteBatchObject.Draw(this.tempSprite, this.Position +
                     new Vector2(HelperFunctions.ObserveTitleSafeX(), HelperFunctions.ObserveTitleSafeY()),
-                    null, new Color(255, 255, 255, (byte)MathHelper.Clamp(this.mAlphaValue, 0, 255f)),
+                    null, new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(this.mAlphaValue, 0, 255f)),
                     this.Rotation, Vector2.Zero, Scale, SpriteEffects.None, 0.0f);
             }
         }

@@ -370,7 +370,7 @@ namespace AldaTec.resistanceBlocks.Engine.LevelBuilder
             for (int i = 1; i <= RangeOfBlocks; i++)
             {
                 int iMaxFrame = Convert.ToInt32(GlobalObjects.CurrentLevelDefinitions.Level[GlobalObjects.currentLevel - 1].PossibleBlocks[i - 1].Animation[0].MaxFrames, CultureInfo.InvariantCulture);
-                AnimationObject aoAnimationList = new AnimationObject(i.ToString(CultureInfo.InvariantCulture), Animation.AnimationType.BlockDestroy.ToString());
+                AnimationObject aoAnimationList = new AnimationObject(i.ToString(CultureInfo.InvariantCulture), Animation.Animation.AnimationType.BlockDestroy.ToString());
                 GlobalObjects.AnimationObjects.Add(aoAnimationList);
                 for (int j = 1; j <= iMaxFrame; j++)
                 {
@@ -380,7 +380,7 @@ namespace AldaTec.resistanceBlocks.Engine.LevelBuilder
             }
             for (int i = 1; i <= RangeOfBlocks; i++)
             {
-                string szAnimationType = Animation.AnimationType.Continuous.ToString();
+                string szAnimationType = Animation.Animation.AnimationType.Continuous.ToString();
                 int iMaxFrame = Convert.ToInt32(GlobalObjects.CurrentLevelDefinitions.Level[GlobalObjects.currentLevel - 1].PossibleBlocks[i - 1].Animation[1].MaxFrames, CultureInfo.InvariantCulture);
                 AnimationObject aoAnimationList = new AnimationObject(i.ToString(CultureInfo.InvariantCulture), szAnimationType);
                 GlobalObjects.AnimationObjects.Add(aoAnimationList);

@@ -416,13 +416,12 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                 // Gray fonts who are not mean to be seen while in trial mode
                 if (!this.ActiveDuringTrial && Guide.IsTrialMode)
                 {
-                    // FontColor is worked out here, but the draw call below uses white.
                     FontColor = Color.Gray;
                 }
 
                 GlobalObjects.FontsToDraw.Add(new Engine.Graphics.FontDraw(Font, Text,
                     new Vector2(ButtonPosition.X + HelperFunctions.ObserveTitleSafeX(),
-                        ButtonPosition.Y + HelperFunctions.ObserveTitleSafeY()), Color.White));
+                        ButtonPosition.Y + HelperFunctions.ObserveTitleSafeY()), FontColor));
             }
 
             // Else draw an animated font

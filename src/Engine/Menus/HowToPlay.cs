@@ -11,11 +11,9 @@ using Microsoft.Xna.Framework.Media;
 
 using AldaTec.resistanceBlocks.Engine.Animation;
 using AldaTec.resistanceBlocks.Engine.BlockBuilder;
-using AldaTec.resistanceBlocks.Engine.Levels.LevelBuilder;
 using AldaTec.resistanceBlocks.Engine.Audio;
 using AldaTec.resistanceBlocks.Engine.Graphics;
 using AldaTec.resistanceBlocks.Static;
-using AldaTec.resistanceBlocks.Backend;
 using AldaTec.resistanceBlocks.Engine.Controls;
 using AldaTec.resistanceBlocks.Engine.Collision;
 using AldaTec.resistanceBlocks.Engine.Storage;

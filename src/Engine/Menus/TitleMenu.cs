@@ -142,9 +142,8 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                 }
                 Engine.Controls.ControlBase.MenuState Updown = Controls.ControlBase.GetPauseMenuMovement(out Direction);
 
-                // Nill is treated here as upward movement. It is paired with the wrap to the last
-                // button further down.
-                if(Updown == Controls.ControlBase.MenuState.Nill)
+                // Up is paired with the wrap to the last button further down.
+                if(Updown == Controls.ControlBase.MenuState.Up)
                 {
                     foreach (Button button in CurrentButtons)
                     {
@@ -233,7 +232,7 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                 // that exists.
                 if (CurrentButton > MaxButtons && Updown == Controls.ControlBase.MenuState.Down)
                     CurrentButton = 1;
-                if (CurrentButton < 1 && Updown == Controls.ControlBase.MenuState.Nill)
+                if (CurrentButton < 1 && Updown == Controls.ControlBase.MenuState.Up)
                     CurrentButton = MaxButtons;
 
                 Button ButtonObject = CurrentButtons.Find(button => button.ID == CurrentButton);
@@ -338,7 +337,7 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                         Static.GlobalObjects.FontsToDraw.Add(new Engine.Graphics.FontDraw(TitleFont, "Press X to add it to your current playlist.", new Vector2((HelperFunctions.ObserveTitleSafeArea().X) / 2 + 50, HelperFunctions.ObserveTitleSafeArea().Y - 10), Color.Red));
                         // Clamp(200, 200, 255) always yields 200, so the custom overlay is drawn
                         // at a fixed alpha of 200.
-                        Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Title-Menu-Custom"), new Color(0, 0, 0, (byte)MathHelper.Clamp(200f, 200f, 255f)));
+                        Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Title-Menu-Custom"), new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Clamp(200f, 200f, 255f)));
                         foreach (Button SecondaryButton in SecondaryButtons)
                         {
                             SecondaryButton.DrawImageButton("&");
@@ -354,8 +353,8 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
             {
                 // The same clamp pattern with all three values at 255 gives full opacity behind
                 // the "press Start" prompt.
-                Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Title-Menu-Custom"), new Color(0, 0, 0, (byte)MathHelper.Clamp(255f, 255f, 255f)));
-                Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Level-Board"), new Color(0, 0, 0, (byte)MathHelper.Clamp(255f, 255f, 255f)));
+                Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Title-Menu-Custom"), new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Clamp(255f, 255f, 255f)));
+                Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Level-Board"), new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Clamp(255f, 255f, 255f)));
                 Static.GlobalObjects.FontsToDraw.Add(new Engine.Graphics.FontDraw(TitleFont, "P L E A S E    P R E S S    S T A R T", new Vector2((HelperFunctions.ObserveTitleSafeArea().X) / 2, HelperFunctions.ObserveTitleSafeArea().Y / 2), Color.Red));
             }
         }

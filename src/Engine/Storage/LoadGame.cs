@@ -9,7 +9,6 @@ using AldaTec.resistanceBlocks.Static;
 using AldaTec.resistanceBlocks.Engine.LevelBuilder;
 using AldaTec.resistanceBlocks.Engine.BlockBuilder;
 using AldaTec.resistanceBlocks.Engine.Menus;
-using AldaTec.resistanceBlocks.Engine.Scores;
 using System.Xml;
 using Microsoft.Xna.Framework.Input;
 

@@ -3,7 +3,7 @@ using System.IO;
 using System.Globalization;
 using Microsoft.Xna.Framework.Storage;
 
-using AldaTec.resistanceBlocks.Backend;
+using AldaTec.resistanceBlocks.Static;
 
 namespace AldaTec.resistanceBlocks.Engine.Storage
 {
