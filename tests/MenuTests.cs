@@ -19,6 +19,18 @@ namespace resistanceBlocks.Tests
             this.driver = driver;
         }
 
+        /// <summary>
+        /// From the title's first button, down to OPTIONS and into it.
+        /// </summary>
+        private void OpenOptions()
+        {
+            driver.Press(Keys.Down);
+            driver.Press(Keys.Down);
+            driver.Press(Keys.Down);
+            driver.Press(Keys.Enter);
+            Assert.Equal(GlobalObjects.GameState.OptionsMenu, GlobalObjects.CurrentGameState);
+        }
+
         private static int Highlighted()
         {
             return GameDriver.Field<int>(GameDriver.Tracked<TitleMenu>(), "CurrentButton");
@@ -79,11 +91,7 @@ namespace resistanceBlocks.Tests
             int stateDecay = GlobalObjects.StateDecay;
 
             // OPTIONS, then GAMEPLAY: HORIZONTAL SPEED one step faster.
-            driver.Press(Keys.Down);
-            driver.Press(Keys.Down);
-            driver.Press(Keys.Down);
-            driver.Press(Keys.Enter);
-            Assert.Equal(GlobalObjects.GameState.OptionsMenu, GlobalObjects.CurrentGameState);
+            OpenOptions();
             driver.Press(Keys.Enter);
             Assert.Equal(GlobalObjects.GameState.GameplayMenu, GlobalObjects.CurrentGameState);
             driver.Press(Keys.Right);
@@ -109,10 +117,7 @@ namespace resistanceBlocks.Tests
         {
             driver.ToTitle();
             string quickDrop = GlobalObjects.QuickDropControl;
-            driver.Press(Keys.Down);
-            driver.Press(Keys.Down);
-            driver.Press(Keys.Down);
-            driver.Press(Keys.Enter);
+            OpenOptions();
             driver.Press(Keys.Up);
             driver.Press(Keys.Up);
             driver.Press(Keys.Enter);
