@@ -1,3 +1,4 @@
+using System.Linq;
 using AldaTec.resistanceBlocks.Engine.Audio;
 using AldaTec.resistanceBlocks.Static;
 using Xunit;
@@ -17,17 +18,12 @@ namespace resistanceBlocks.Tests
         [Fact]
         public void LevelMusicAndBlockBreakCuesPlay()
         {
-            driver.ToTitle();
-            AudioTracker tracker = new AudioTracker();
-            AudioObject music = new AudioObject("TheGlowRoom", true);
-            AudioObject blockBreak = new AudioObject("TheGlowRoomBlock", false);
-            tracker.CurrentAudioObjects.Add(music);
-            tracker.CurrentAudioObjects.Add(blockBreak);
+            driver.StartContinuousGame();
+            Assert.True(GlobalObjects.CurrentAudioTracker.CurrentAudioObjects.Single(audio => audio.AssetName == "TheGlowRoom").CurrentCue.IsPlaying);
 
-            tracker.PlayAll();
-
-            Assert.True(music.CurrentCue.IsPlaying);
-            Assert.True(blockBreak.CurrentCue.IsPlaying);
+            GlobalObjects.CurrentObjectTracker.ActiveBlocks[GlobalObjects.activeBlockID].TopBlock.Destroy();
+            driver.Frames(1);
+            Assert.True(GlobalObjects.CurrentAudioTracker.CurrentAudioObjects.Single(audio => audio.AssetName == "TheGlowRoomBlock").CurrentCue.IsPlaying);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using AldaTec.resistanceBlocks.Engine.Menus;
@@ -81,6 +82,113 @@ namespace resistanceBlocks.Tests
             finally
             {
                 Guide.SimulateTrialMode = true;
+            }
+        }
+
+        [Fact]
+        public void CustomGamePlaysOnlyThePickedLevels()
+        {
+            Guide.SimulateTrialMode = false;
+            try
+            {
+                driver.ToTitle();
+                driver.Press(Keys.Down);
+                driver.Press(Keys.Down);
+
+                // With no icon picked, Enter leaves the title where it is.
+                driver.Press(Keys.Enter);
+                Assert.Equal(GlobalObjects.GameState.TitleMenu, GlobalObjects.CurrentGameState);
+
+                // One picked level is played endlessly.
+                driver.Press(Keys.E);
+                driver.Press(Keys.X);
+                driver.StartGameFromTitle();
+                Assert.Equal(2, GlobalObjects.currentLevel);
+                Assert.True(GlobalObjects.EndlessLevel);
+                Assert.Equal(int.MaxValue, GlobalObjects.ActiveLevel.PointToNextLevel);
+
+                // Two picked levels: the game starts on the lower and plays just those two.
+                driver.ToTitle();
+                driver.Press(Keys.Down);
+                driver.Press(Keys.Down);
+                driver.Press(Keys.E);
+                driver.Press(Keys.E);
+                driver.Press(Keys.X);
+                driver.Press(Keys.Q);
+                driver.Press(Keys.Q);
+                driver.Press(Keys.X);
+                driver.StartGameFromTitle();
+                Assert.Equal(1, GlobalObjects.currentLevel);
+                Assert.Equal(new List<int> { 1, 3 }, GlobalObjects.PossibleLevels);
+                Assert.False(GlobalObjects.EndlessLevel);
+            }
+            finally
+            {
+                Guide.SimulateTrialMode = true;
+            }
+        }
+
+        [Fact]
+        public void VideoOptionsTurnOnColorblindModeAndSizeTheBlocks()
+        {
+            driver.StartContinuousGame();
+            int columnsAt30 = GameDriver.Field<int>(GlobalObjects.ActiveLevel, "MaxBlockShoot");
+
+            driver.ToTitle();
+            OpenOptions();
+            driver.Press(Keys.Down);
+            driver.Press(Keys.Enter);
+            Assert.Equal(GlobalObjects.GameState.GraphicsMenu, GlobalObjects.CurrentGameState);
+            try
+            {
+                // COLORBLIND MODE is the fourth button, BLOCK SIZE the fifth.
+                driver.Press(Keys.Down);
+                driver.Press(Keys.Down);
+                driver.Press(Keys.Down);
+                driver.Press(Keys.Right);
+                driver.Press(Keys.Down);
+                driver.Press(Keys.Right);
+                Assert.True(GlobalObjects.ColorBlindMode);
+
+                driver.StartContinuousGame();
+                Assert.Equal(new Vector2(35, 35), GlobalObjects.ActiveLevel.BlockSize);
+                Assert.Equal(new Vector2(35, 35), GlobalObjects.CurrentObjectTracker.ActiveBlocks[GlobalObjects.activeBlockID].TopBlock.BlockSize);
+
+                // Fewer, wider columns, and all of them still fit on the board.
+                int columns = GameDriver.Field<int>(GlobalObjects.ActiveLevel, "MaxBlockShoot");
+                Assert.True(columns < columnsAt30);
+                Assert.True((columns + 1) * (35 + GlobalObjects.ActiveLevel.LineWidth) <= GlobalObjects.boundary.Width);
+            }
+            finally
+            {
+                GlobalObjects.ColorBlindMode = false;
+                GlobalObjects.CurrentBlockSize = 30;
+            }
+        }
+
+        [Fact]
+        public void SoundOptionsSetTheMusicCategoryVolume()
+        {
+            driver.ToTitle();
+            int musicVolume = GlobalObjects.MusicVolume;
+            OpenOptions();
+            driver.Press(Keys.Down);
+            driver.Press(Keys.Down);
+            driver.Press(Keys.Enter);
+            Assert.Equal(GlobalObjects.GameState.SoundMenu, GlobalObjects.CurrentGameState);
+            try
+            {
+                driver.Press(Keys.Left);
+                Assert.Equal(musicVolume - 1, GlobalObjects.MusicVolume);
+
+                driver.StartContinuousGame();
+                AudioEngine engine = GameDriver.Field<AudioEngine>(GlobalObjects.CurrentAudioTracker, "Engine");
+                object music = engine.GetCategory("Music");
+                Assert.Equal((musicVolume - 1) / 10f, GameDriver.Field<float[]>(music, "_volume")[0]);
+            }
+            finally
+            {
+                GlobalObjects.MusicVolume = musicVolume;
             }
         }
 

@@ -108,8 +108,12 @@ namespace resistanceBlocks.Tests
             driver.StartContinuousGame();
             int target = GlobalObjects.ActiveLevel.PointToNextLevel;
 
-            GlobalObjects.ActiveLevel.SetNextLevel();
-            driver.Frames(3);
+            // The board fades out once the points reach the target, then the next level begins.
+            GlobalObjects.Points = target;
+            for (int frame = 0; frame < 300 && GlobalObjects.currentLevel == 1; frame++)
+            {
+                driver.Frames(1);
+            }
 
             Assert.Equal(2, GlobalObjects.currentLevel);
             Assert.Equal("The Garden", GlobalObjects.CurrentLevelName);

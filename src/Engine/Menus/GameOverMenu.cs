@@ -43,24 +43,36 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
             string nullString = "";
             ControlBase.MenuState movement = ControlBase.GetPauseMenuMovement(out nullString);
 
-            if (movement == ControlBase.MenuState.Up || movement == ControlBase.MenuState.Down)
+            if (movement == ControlBase.MenuState.Up)
             {
                 foreach (Button button in CurrentButtons)
                 {
                     if (button.Active)
                     {
                         button.Active = false;
-                        CurrentButton += movement == ControlBase.MenuState.Up ? -1 : 1;
+                        CurrentButton--;
                     }
                 }
             }
 
-            // Both ends wrap around.
-            if (CurrentButton > MaxButtons)
+            if (movement == ControlBase.MenuState.Down)
+            {
+                foreach (Button button in CurrentButtons)
+                {
+                    if (button.Active)
+                    {
+                        button.Active = false;
+                        CurrentButton++;
+                    }
+                }
+            }
+
+            // Both ends wrap around, checked on the move that caused it.
+            if (CurrentButton > MaxButtons && movement == ControlBase.MenuState.Down)
             {
                 CurrentButton = 1;
             }
-            if (CurrentButton < 1)
+            if (CurrentButton < 1 && movement == ControlBase.MenuState.Up)
             {
                 CurrentButton = MaxButtons;
             }
