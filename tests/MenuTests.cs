@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using AldaTec.resistanceBlocks.Engine;
 using AldaTec.resistanceBlocks.Engine.Menus;
 using AldaTec.resistanceBlocks.Static;
 using Xunit;
@@ -216,6 +218,14 @@ namespace resistanceBlocks.Tests
             // A later start selects the storage device and loads them again.
             GlobalObjects.StateDecay = stateDecay;
             GlobalObjects.CurrentStorageBuilder.SelectStorageDevice();
+            Assert.Equal(stateDecay - 1, GlobalObjects.StateDecay);
+
+            // A serialized snapshot keeps its own values when the options change after it.
+            MemoryStream saved = new MemoryStream();
+            HelperFunctions.SerializeObjectAsBinary(saved, new GlobalObjectsState());
+            GlobalObjects.StateDecay = stateDecay;
+            HelperFunctions.SerializeObjectAsBinary(new MemoryStream(), new GlobalObjectsState());
+            HelperFunctions.DeserializeObjectFromBinary(new MemoryStream(saved.ToArray())).LoadOptionState();
             Assert.Equal(stateDecay - 1, GlobalObjects.StateDecay);
             GlobalObjects.StateDecay = stateDecay;
         }

@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using AldaTec.resistanceBlocks.Engine.BlockBuilder;
+using AldaTec.resistanceBlocks.Engine.Graphics;
 using AldaTec.resistanceBlocks.Engine.Menus;
 using AldaTec.resistanceBlocks.Static;
 using Xunit;
@@ -35,6 +36,14 @@ namespace resistanceBlocks.Tests
             float top = pair.BlockPosition.Y;
             driver.Frames(5);
             Assert.True(pair.BlockPosition.Y > top);
+
+            // A trail sparkle fades evenly over its lifetime.
+            SparkleTrail sparkle = new SparkleTrail(pair.BlockPosition, 0, 500);
+            GlobalObjects.CurrentObjectTracker.CurrentObjects.Add(sparkle);
+            double start = GlobalObjects.gameTimeObject.TotalGameTime.TotalMilliseconds;
+            driver.Frames(15);
+            double lived = GlobalObjects.gameTimeObject.TotalGameTime.TotalMilliseconds - start;
+            Assert.InRange(GameDriver.Field<float>(sparkle, "mAlphaValue"), 255 - 255 * lived / 500 - 3, 255 - 255 * lived / 500 + 3);
         }
 
         [Fact]
@@ -100,6 +109,14 @@ namespace resistanceBlocks.Tests
             Assert.Equal(second, GlobalObjects.activeBlockID);
             driver.Press(Keys.A, 1);
             Assert.Equal(first, GlobalObjects.activeBlockID);
+
+            // With no pair still falling, there is none to control, and the game goes on.
+            foreach (DoubleBlock pair in GlobalObjects.CurrentObjectTracker.ActiveBlocks.Values)
+            {
+                pair.CurrentState = BlockBase.BlockState.Disposing;
+            }
+            driver.Frames(1);
+            Assert.Null(GlobalObjects.ActiveBlock);
         }
 
         [Fact]
@@ -174,7 +191,7 @@ namespace resistanceBlocks.Tests
             Assert.True(GlobalObjects.CurrentBloomComponent.Settings.BaseIntensity < 0.9f);
 
             ActivePair().TopBlock.Destroy();
-            driver.Frames(2);
+            driver.Frames(1);
             Assert.True(GlobalObjects.CurrentBloomComponent.Settings.BaseIntensity > 0.99f);
         }
     }

@@ -1,6 +1,8 @@
 using System.Globalization;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using AldaTec.resistanceBlocks.Engine.BlockBuilder;
+using AldaTec.resistanceBlocks.Engine.Collision;
 using AldaTec.resistanceBlocks.Static;
 using Xunit;
 
@@ -56,6 +58,12 @@ namespace resistanceBlocks.Tests
             Assert.Equal(BlockBase.BlockState.Disposing, powerPair.TopBlock.CurrentState);
             Assert.Equal(BlockBase.BlockState.Disposing, beside.TopBlock.CurrentState);
             Assert.Equal(BlockBase.BlockState.Passive, beside.BottomBlock.CurrentState);
+
+            // The lowest block is destroyed first.
+            float[] destroyed = GlobalObjects.CurrentAnimationEngine.CurrentAnimations
+                .Where(a => a.currentAnimationType == AldaTec.resistanceBlocks.Engine.Animation.Animation.AnimationType.BlockDestroy)
+                .Select(a => a.AnimationBlock.BlockPosition.Y).ToArray();
+            Assert.Equal(destroyed.OrderByDescending(y => y), destroyed);
         }
 
         [Fact]
@@ -72,6 +80,29 @@ namespace resistanceBlocks.Tests
             Assert.Equal(BlockBase.BlockState.Disposing, floor.BottomBlock.CurrentState);
             Assert.Equal(BlockBase.BlockState.Disposing, chainsaw.BottomBlock.CurrentState);
             Assert.Equal(BlockBase.BlockState.Passive, neighbour.TopBlock.CurrentState);
+        }
+
+        [Fact]
+        public void CollisionBlocksTheSameRowAndPushesThePairBelowOnce()
+        {
+            driver.StartContinuousGame();
+            BlockBase.BlockState state;
+
+            // A pair on exactly the same row keeps a sideways move out of its column.
+            DoubleBlock moving = RestingPair(1, 2, 5, 0);
+            RestingPair(3, 4, 6, 0);
+            float column = GlobalObjects.ActiveLevel.BlockSize.X + GlobalObjects.ActiveLevel.LineWidth;
+            Assert.Equal(0, Collision_Detection.Collision(moving, new Vector2(column, 0), out state).X);
+
+            // A falling pair right below is pushed by the step, once.
+            DoubleBlock upper = RestingPair(1, 2, 8, 2);
+            DoubleBlock lower = RestingPair(3, 4, 8, 1);
+            lower.CurrentState = BlockBase.BlockState.Active;
+            GlobalObjects.CurrentObjectTracker.ActiveBlocks.Add(lower.ID, lower);
+            GlobalObjects.CollisionRecursionCompleteBlocks.Clear();
+            float lowerY = lower.BlockPosition.Y;
+            Collision_Detection.Collision(upper, new Vector2(0, 4), out state);
+            Assert.Equal(lowerY + 4, lower.BlockPosition.Y);
         }
     }
 }

@@ -233,7 +233,7 @@ namespace AldaTec.resistanceBlocks.Engine
 					nextIndex = 0;
 				}
 			}
-			else
+			else if (sortedActiveBlocks.Count > 2)
 			{
 				// Wrap around at both ends. With 4 blocks and current 0, previous is 3 and next is
 				// 1. If current is -1, previous is -1 and wraps to 3, and next becomes 0.

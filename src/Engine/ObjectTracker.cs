@@ -499,13 +499,15 @@ namespace AldaTec.resistanceBlocks.Engine
 
             if (GlobalObjects.CurrentAnimationEngine != null)
             {
-                // A finished animation is removed at the index where it ran.
+                // A finished animation is removed at the index where it ran, and the next one,
+                // which moves into that index, still runs this frame.
                 for (int i = 0; i < GlobalObjects.CurrentAnimationEngine.CurrentAnimations.Count; i++)
                 {
                     bool animationComplete = GlobalObjects.CurrentAnimationEngine.CurrentAnimations[i].RunAnimation();
                     if (animationComplete)
                     {
                         GlobalObjects.CurrentAnimationEngine.CurrentAnimations.RemoveAt(i);
+                        i--;
                     }
                 }
             }

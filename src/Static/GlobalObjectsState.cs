@@ -8,25 +8,25 @@ using System.Xml.Serialization;
 namespace AldaTec.resistanceBlocks.Static
 {
 	/// <summary>
-	/// Every field is static, so all instances share one snapshot. Two State objects can never hold
-	/// different settings.
+	/// Each instance holds its own snapshot of the options, so a serializer writes and restores
+	/// them.
 	/// </summary>
 	[Serializable()]
 	public class GlobalObjectsState
 	{
-		public static int MusicVolume;
-		public static int SFXVolume;
-		public static int StateDecay;
-		public static bool GameInProgress;
-		public static string BlockSwitchControl;
-		public static string NextBlockControl;
-		public static string PreviousBlockControl;
-		public static string QuickDropControl;
-		public static string PauseControl;
-		public static bool IsBlackout;
-		public static float Saturation;
-		public static float Brightness;
-		public static float Contrast;
+		public int MusicVolume;
+		public int SFXVolume;
+		public int StateDecay;
+		public bool GameInProgress;
+		public string BlockSwitchControl;
+		public string NextBlockControl;
+		public string PreviousBlockControl;
+		public string QuickDropControl;
+		public string PauseControl;
+		public bool IsBlackout;
+		public float Saturation;
+		public float Brightness;
+		public float Contrast;
 		
 		public GlobalObjectsState()
 		{
@@ -39,7 +39,7 @@ namespace AldaTec.resistanceBlocks.Static
 		}
 		
 		/// <summary>
-		/// Copies the current options from GlobalObjects into the shared static snapshot.
+		/// Copies the current options from GlobalObjects into this snapshot.
 		/// </summary>
 		public void CreateState()
 		{

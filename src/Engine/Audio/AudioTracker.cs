@@ -65,11 +65,13 @@ namespace AldaTec.resistanceBlocks.Engine.Audio
                 }
                 else if (!item.CurrentCue.IsPlaying && item.IsLooped == true)
                 {
+                    item.CurrentCue.Dispose();
                     item.CurrentCue = SoundBank.GetCue(item.AssetName);
                     item.CurrentCue.Play();
                 }
                 else if(item.CurrentCue.IsDisposed || item.CurrentCue.IsCreated == false && item.CurrentCue.IsStopped && item.IsLooped == false)
                 {
+                    item.CurrentCue.Dispose();
 	                CurrentAudioObjects.Remove(item);
                 }
                 else if (item.CurrentCue.IsStopped && item.CurrentCue.IsCreated)

@@ -324,18 +324,25 @@ namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
                 }
 
                 //Regular Action
-                GlobalObjects.DisposeSparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X, BlockPosition.Y), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(-1, -1)));
+                // Built here first, so the game loop never waits on the lock while sparkles load.
+                List<Engine.Graphics.SparkleTrail> sparkles = new List<Engine.Graphics.SparkleTrail>();
+                sparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X, BlockPosition.Y), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(-1, -1)));
                 // Eight sparkle trails start on a 3x3 grid of the block's area, skipping the
                 // centre, each moving outward from it. For a 30x30 block at (0,0), the top-middle
                 // trail starts at (10,0) heading (0,-1). The scale BlockSize.X/3/BlockSize.X is
                 // always 1/3, or NaN when the width is 0.
-                GlobalObjects.DisposeSparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + BlockSize.X / 3, BlockPosition.Y), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(0, -1)));
-                GlobalObjects.DisposeSparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + (2 * BlockSize.X / 3), BlockPosition.Y), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(1, -1)));
-                GlobalObjects.DisposeSparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X, BlockPosition.Y + BlockSize.Y / 3), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(-1, 0)));
-                GlobalObjects.DisposeSparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + (2 * BlockSize.X / 3), BlockPosition.Y + BlockSize.Y / 3), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(1, 0)));
-                GlobalObjects.DisposeSparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X, BlockPosition.Y + (2 * BlockSize.Y / 3)), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(-1, 1)));
-                GlobalObjects.DisposeSparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + BlockSize.X / 3, BlockPosition.Y + (2 * BlockSize.Y / 3)), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(0, 1)));
-                GlobalObjects.DisposeSparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + (2 * BlockSize.X / 3), BlockPosition.Y + (2 * BlockSize.Y / 3)), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(1, 1)));
+                sparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + BlockSize.X / 3, BlockPosition.Y), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(0, -1)));
+                sparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + (2 * BlockSize.X / 3), BlockPosition.Y), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(1, -1)));
+                sparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X, BlockPosition.Y + BlockSize.Y / 3), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(-1, 0)));
+                sparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + (2 * BlockSize.X / 3), BlockPosition.Y + BlockSize.Y / 3), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(1, 0)));
+                sparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X, BlockPosition.Y + (2 * BlockSize.Y / 3)), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(-1, 1)));
+                sparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + BlockSize.X / 3, BlockPosition.Y + (2 * BlockSize.Y / 3)), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(0, 1)));
+                sparkles.Add(new Engine.Graphics.SparkleTrail(new Vector2(BlockPosition.X + (2 * BlockSize.X / 3), BlockPosition.Y + (2 * BlockSize.Y / 3)), 1, 1000, BlockImageNameCurrent, BlockSize.X / 3 / BlockSize.X, new Vector2(1, 1)));
+                // The game loop copies and empties DisposeSparkles under the same lock.
+                lock (GlobalObjects.DisposeSparkles)
+                {
+                    GlobalObjects.DisposeSparkles.AddRange(sparkles);
+                }
             }
             catch (Exception)
             {

@@ -182,8 +182,8 @@ namespace AldaTec.resistanceBlocks.Engine.BlockBuilder
 			this.TopBlock = temp2;
 			this.BottomBlock = temp;
 			
-			temp.BlockPosition = position2;
-			temp2.BlockPosition = position1;
+			temp.BlockPosition = position1;
+			temp2.BlockPosition = position2;
 		
 		}
 		/// <summary>

@@ -48,12 +48,11 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                     }
                     else if (b1 != null && b2 != null)
                     {
-                        // In the same column, the lower Y comes first; in different columns, the
-                        // higher Y comes first. Because the rule depends on whether X matches, the
-                        // ordering across columns can be inconsistent.
+                        // In the same column and across columns alike, the higher Y (lower in
+                        // the grid) comes first, so the order stays consistent.
                         if (b1.BlockPosition.X.Equals(b2.BlockPosition.X))
                         {
-                            returnVal = b1.BlockPosition.Y.CompareTo(b2.BlockPosition.Y);
+                            returnVal = b2.BlockPosition.Y.CompareTo(b1.BlockPosition.Y);
                         }
                         else
                         {
@@ -75,7 +74,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                     {
                         if (db1.BlockPosition.X.Equals(db2.BlockPosition.X))
                         {
-                            returnVal = db1.BlockPosition.Y.CompareTo(db2.BlockPosition.Y);
+                            returnVal = db2.BlockPosition.Y.CompareTo(db1.BlockPosition.Y);
                         }
                         else
                         {
@@ -97,7 +96,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                     {
                         if (db1.BlockPosition.X.Equals(b2.BlockPosition.X))
                         {
-                            returnVal = db1.BlockPosition.Y.CompareTo(b2.BlockPosition.Y);
+                            returnVal = b2.BlockPosition.Y.CompareTo(db1.BlockPosition.Y);
                         }
                         else
                         {
@@ -119,7 +118,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                     {
                         if (b1.BlockPosition.X.Equals(db2.BlockPosition.X))
                         {
-                            returnVal = b1.BlockPosition.Y.CompareTo(db2.BlockPosition.Y);
+                            returnVal = db2.BlockPosition.Y.CompareTo(b1.BlockPosition.Y);
                         }
                         else
                         {

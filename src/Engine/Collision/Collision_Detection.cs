@@ -41,9 +41,9 @@ namespace AldaTec.resistanceBlocks.Engine.Collision
                 fixedMovement.X = 0;
             }
 
-            // A block at or above the top edge may not move further up, so upward steps there are
-            // dropped.
-            if (!(db.BlockPosition.Y + movement.Y > GlobalObjects.boundary.Y))
+            // A step that would end above the top edge is dropped; one that ends exactly on it is
+            // kept.
+            if (!(db.BlockPosition.Y + movement.Y >= GlobalObjects.boundary.Y))
             {
                 fixedMovement.Y = 0;
             }
@@ -105,9 +105,9 @@ namespace AldaTec.resistanceBlocks.Engine.Collision
                     // blocks sitting on the same grid positions.
                     if (currentLeft + movement.X == temp.BlockPosition.X || currentRight + movement.X == temp.BlockPosition.X)
                     {
-                        // Strict comparisons mean a block whose top or bottom exactly lines up
-                        // with this one's edges does not count as overlapping.
-                        if ((temp.BlockPosition.Y > db.BlockPosition.Y && temp.BlockPosition.Y < db.BlockPosition.Y + db.BlockSize.Y)
+                        // A block on exactly the same row counts as overlapping; one that only
+                        // touches this one's top or bottom edge does not.
+                        if ((temp.BlockPosition.Y >= db.BlockPosition.Y && temp.BlockPosition.Y < db.BlockPosition.Y + db.BlockSize.Y)
                             || (temp.BlockPosition.Y + temp.BlockSize.Y > db.BlockPosition.Y && temp.BlockPosition.Y + temp.BlockSize.Y < db.BlockPosition.Y + db.BlockSize.Y))
                         {
                             movement.X = 0;
@@ -136,7 +136,6 @@ namespace AldaTec.resistanceBlocks.Engine.Collision
                                 {
                                     GlobalObjects.CollisionRecursionCompleteBlocks.Add(temp);
                                     hold = Collision(temp, movement, out tempState);
-                                    temp.BlockPosition += hold;
                                 }
 
                                 // After pushing the block below, this block is nudged up one unit

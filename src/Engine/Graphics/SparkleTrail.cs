@@ -17,8 +17,8 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
         private Vector2 MoveDirection;
         private float MoveVelocity;
         /// <summary>
-        /// Alpha starts at full 255. Its per-update decrease is worked out from the lifetime in the
-        /// constructors.
+        /// Alpha starts at full 255. Its decrease per millisecond is worked out from the lifetime in
+        /// the constructors, so it reaches 0 as the sparkle dies.
         /// </summary>
         private float mAlphaValue = 255.0f;
         private float mAlphaChange = 0.1f;
@@ -72,8 +72,8 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
             // range 0.4 to 0.6.
             this.Scale = RandomNumberGenerator.GenerateLimitedRandomNumber(1, 10) / 10.0f;
 
-            // Set the amount by which the alpha value diminishes as the sparkle ages
-            this.mAlphaChange = this.TimeToLive / this.mAlphaValue;
+            // Set the amount by which the alpha value diminishes per millisecond as the sparkle ages
+            this.mAlphaChange = this.mAlphaValue / this.TimeToLive;
 
             // Set the sparkle sprite
             this.Sprite = "Sparkle-" + Convert.ToInt32(MathHelper.Clamp(RandomNumberGenerator.GenerateLimitedRandomNumber(1, 3), 1, 2),
@@ -109,8 +109,8 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
             this.Rotation = 0;
             this.Scale = scale;
 
-            // Set the amount by which the alpha value diminishes as the sparkle ages
-            this.mAlphaChange = this.TimeToLive / this.mAlphaValue;
+            // Set the amount by which the alpha value diminishes per millisecond as the sparkle ages
+            this.mAlphaChange = this.mAlphaValue / this.TimeToLive;
 
             // Set the sparkle sprite
             this.Sprite = sprite;
@@ -170,7 +170,7 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
                 this.Scale = MathHelper.Clamp(this.Scale, 0.4f, 0.6f);
 
                 // Diminsh the alpha value of the sparkle color
-                this.mAlphaValue -= this.mAlphaChange;
+                this.mAlphaValue -= this.mAlphaChange * dt;
 
                 // If the time to live limit has been reached, then kill the sprite
                 if (TimeAlive + TimeToLive <= GlobalObjects.gameTimeObject.TotalGameTime.TotalMilliseconds)
@@ -196,7 +196,7 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
                 this.Scale -= 1.0f / this.TimeToLive;
 
                 // Diminsh the alpha value of the sparkle color
-                this.mAlphaValue -= this.mAlphaChange;
+                this.mAlphaValue -= this.mAlphaChange * dt;
 
                 // If the time to live limit has been reached, then kill the sprite
                 if (TimeAlive + TimeToLive <= GlobalObjects.gameTimeObject.TotalGameTime.TotalMilliseconds)

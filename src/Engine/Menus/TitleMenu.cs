@@ -308,6 +308,7 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                         Static.GlobalObjects.DeterminePlayerIndex = false;
                         Static.GlobalObjects.CurrentStorageBuilder = new Engine.Storage.StorageBuilder();
                         Static.GlobalObjects.CurrentStorageBuilder.SelectStorageDevice();
+                        break;
                     }
                 }
             }

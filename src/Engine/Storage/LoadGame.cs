@@ -69,8 +69,10 @@ namespace AldaTec.resistanceBlocks.Engine.Storage
 			string filename = Path.Combine(titleLocation, "Content/LevelDefinitions.xml");
 
 			// No try is used here, so a missing definitions file throws to the caller.
-			Stream stream = File.Open(filename, FileMode.Open, FileAccess.Read);
-			GlobalObjects.CurrentLevelDefinitions = HelperFunctions.DeserializeDefinitionFromBinary(stream);
+			using (Stream stream = File.Open(filename, FileMode.Open, FileAccess.Read))
+			{
+				GlobalObjects.CurrentLevelDefinitions = HelperFunctions.DeserializeDefinitionFromBinary(stream);
+			}
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace AldaTec.resistanceBlocks.Engine.Storage
 	public class State
 	{
 		/// <summary>
-		/// Its fields are static and are not part of the instance, so state lives in the shared
-		/// statics.
+		/// The options snapshot that this state saves and loads.
 		/// </summary>
 		public GlobalObjectsState gos;
 		public State ()
