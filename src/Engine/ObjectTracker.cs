@@ -41,7 +41,7 @@ namespace AldaTec.resistanceBlocks.Engine
         /// Reloads the definition file from disk on every call. The level is chosen by
         /// GlobalObjects.currentLevel, which is 1-based, so level 1 reads index 0.
         /// </summary>
-        public static Level BuildLevel(int levelNumber, int currentBlockShoot, bool firstLevel, Queue<DoubleBlock> nextBlocks, BlockLauncher mainBlockLanucher)
+        public static Level BuildLevel(int levelNumber, int currentBlockShoot, bool firstLevel, Queue<DoubleBlock> nextBlocks, BlockLauncher mainBlockLauncher)
         {
             XmlDocument xml = new XmlDocument();
             xml.Load("Content/LevelDefinitions.xml");
@@ -54,7 +54,7 @@ namespace AldaTec.resistanceBlocks.Engine
             // locale.
             return new Level(GlobalObjects.CurrentLevelDefinitions.Level[GlobalObjects.currentLevel - 1].Background, GlobalObjects.CurrentLevelDefinitions.Level[GlobalObjects.currentLevel - 1].GameBoard,
                 Convert.ToInt32(GlobalObjects.CurrentLevelDefinitions.Level[GlobalObjects.currentLevel - 1].NewPieceTimingInMilliseconds, System.Globalization.CultureInfo.InvariantCulture),
-                    GlobalObjects.CurrentLevelDefinitions.Level[GlobalObjects.currentLevel - 1].Name, currentBlockShoot, firstLevel, nextBlocks, mainBlockLanucher);
+                    GlobalObjects.CurrentLevelDefinitions.Level[GlobalObjects.currentLevel - 1].Name, currentBlockShoot, firstLevel, nextBlocks, mainBlockLauncher);
         }
 
         public void LoadContent()
@@ -66,7 +66,7 @@ namespace AldaTec.resistanceBlocks.Engine
                 Level level = o as Level;
                 DoubleBlock dBlock = o as DoubleBlock;
                 PauseMenu pauseMenu = o as PauseMenu;
-                GameOverMenu gOMenu = o as GameOverMenu;
+                GameOverMenu gameOverMenu = o as GameOverMenu;
                 if (dBlock != null)
                 {
                     dBlock.LoadContent();
@@ -80,9 +80,9 @@ namespace AldaTec.resistanceBlocks.Engine
                 {
                     pauseMenu.LoadContent();
                 }
-                else if (gOMenu != null)
+                else if (gameOverMenu != null)
                 {
-                    gOMenu.LoadContent();
+                    gameOverMenu.LoadContent();
                 }
             }
         }

@@ -67,8 +67,8 @@ namespace AldaTec.resistanceBlocks.Engine.Animation
 					{
 						// Saturation is divided by 10, so a stored value of 5 gives a bloom
 						// saturation of 0.5.
-						BloomSettings block = new BloomSettings("resistanceBlocks", 0.300f, 1.0f, 1.5f, 1.0f, 1.5f, GlobalObjects.Saturation/10.0f);
-						GlobalObjects.CurrentBloomComponent.Settings = block;
+						BloomSettings bloomSettings = new BloomSettings("resistanceBlocks", 0.300f, 1.0f, 1.5f, 1.0f, 1.5f, GlobalObjects.Saturation/10.0f);
+						GlobalObjects.CurrentBloomComponent.Settings = bloomSettings;
 
 						DestroySet = true;
 					}

@@ -61,12 +61,12 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                 }
                 else if (powerBlock.BlockType.ToString(CultureInfo.InvariantCulture) == "Chainsaw" && powerBlock.CurrentState == BlockBase.BlockState.Passive)
                 {
-                    ChainsawBlockDection(powerBlock);
+                    ChainsawBlockDetection(powerBlock);
                     blocksToDestroy.Add(powerBlock);
                 }
                 else if (powerBlock.BlockType.ToString(CultureInfo.InvariantCulture) == "Molotov" && powerBlock.CurrentState == BlockBase.BlockState.Passive)
                 {
-                    MolotovBlockDection(powerBlock);
+                    MolotovBlockDetection(powerBlock);
                     blocksToDestroy.Add(powerBlock);
                 }
             }
@@ -175,7 +175,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
         /// column, including the double block that holds the chainsaw. The chainsaw may therefore
         /// be added twice.
         /// </summary>
-        public static void ChainsawBlockDection(BlockBase b1)
+        public static void ChainsawBlockDetection(BlockBase b1)
         {
             foreach (object obj in GlobalObjects.CurrentObjectTracker.CurrentObjects)
             {
@@ -201,7 +201,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
         /// width plus line width). Rows are matched exactly against floor(Y) and floor(Y)+1, each
         /// also shifted up and down by one block height.
         /// </summary>
-        public static void MolotovBlockDection(BlockBase b1)
+        public static void MolotovBlockDetection(BlockBase b1)
         {
             foreach (object obj in GlobalObjects.CurrentObjectTracker.CurrentObjects)
             {

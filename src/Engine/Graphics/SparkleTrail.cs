@@ -47,8 +47,8 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
             get { return isDead; }
         }
 
-        // Break sprite
-        Texture2D tempSprite;
+        // The loaded sparkle texture
+        Texture2D spriteTexture;
 
         /// <summary>
         /// This is a trail sparkle. Direction, rotation, scale and sprite are all random, and only
@@ -81,7 +81,7 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
                 .ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             // Load the sparkle sprite
-            this.tempSprite = GlobalObjects.contentManagerObject.Load<Texture2D>(this.Sprite);
+            this.spriteTexture = GlobalObjects.contentManagerObject.Load<Texture2D>(this.Sprite);
         }
 
         /// <summary>
@@ -122,12 +122,12 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
             this.isBreak = true;
 
             // If the named sprite fails to load, the sparkle marks itself dead and takes itself
-            // out of the tracker during construction. Draw then skips it because tempSprite stays
+            // out of the tracker during construction. Draw then skips it because spriteTexture stays
             // null.
             try
             {
                 // Load the sparkle sprite
-                this.tempSprite = GlobalObjects.contentManagerObject.Load<Texture2D>(this.Sprite);
+                this.spriteTexture = GlobalObjects.contentManagerObject.Load<Texture2D>(this.Sprite);
             }
             catch (ArgumentException)
             {
@@ -216,11 +216,11 @@ namespace AldaTec.resistanceBlocks.Engine.Graphics
         public void Draw()
         {
             // Draw the sparkle
-            if (this.tempSprite != null)
+            if (this.spriteTexture != null)
             {
                 // The alpha is clamped to 0 through 255 before the byte cast, because mAlphaValue
                 // keeps dropping below zero and would otherwise wrap around.
-                GlobalObjects.spriteBatchObject.Draw(this.tempSprite, this.Position +
+                GlobalObjects.spriteBatchObject.Draw(this.spriteTexture, this.Position +
                     new Vector2(HelperFunctions.ObserveTitleSafeX(), HelperFunctions.ObserveTitleSafeY()),
                     null, new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Clamp(this.mAlphaValue, 0, 255f)),
                     this.Rotation, Vector2.Zero, Scale, SpriteEffects.None, 0.0f);

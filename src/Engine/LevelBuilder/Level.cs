@@ -725,10 +725,10 @@ namespace AldaTec.resistanceBlocks.Engine.LevelBuilder
         private static void CallGameOverMenu()
         {
             GlobalObjects.CurrentGameState = GlobalObjects.GameState.GameOverMenu;
-            GameOverMenu GameOver = new GameOverMenu(Vector2.Zero, HelperFunctions.ObserveNonTitleSafeArea());
+            GameOverMenu gameOverMenu = new GameOverMenu(Vector2.Zero, HelperFunctions.ObserveNonTitleSafeArea());
             GlobalObjects.CurrentAudioTracker.CurrentAudioObjects.Clear();
-            GameOver.LoadContent();
-            GlobalObjects.CurrentObjectTracker.CurrentObjects.Add(GameOver);
+            gameOverMenu.LoadContent();
+            GlobalObjects.CurrentObjectTracker.CurrentObjects.Add(gameOverMenu);
         }
 
         /// <summary>

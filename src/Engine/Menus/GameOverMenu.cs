@@ -40,8 +40,8 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
 
         public void Update()
         {
-            string nullString = "";
-            ControlBase.MenuState movement = ControlBase.GetPauseMenuMovement(out nullString);
+            string keyPressed = "";
+            ControlBase.MenuState movement = ControlBase.GetPauseMenuMovement(out keyPressed);
 
             if (movement == ControlBase.MenuState.Up)
             {

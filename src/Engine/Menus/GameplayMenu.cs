@@ -159,8 +159,8 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
             // the text on the next Update.
             SetVSpeed();
             SetHSpeed();
-            string user_device = "";
-            ControlBase.MenuState state = ControlBase.GetPauseMenuMovement(out user_device);
+            string keyPressed = "";
+            ControlBase.MenuState state = ControlBase.GetPauseMenuMovement(out keyPressed);
             switch (state)
             {
                 case ControlBase.MenuState.Up:
@@ -305,8 +305,8 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
             // The lookup assumes button IDs run contiguously from 1 to MaxButtons, as the
             // constructor assigns them; an ID gap would leave no match for some CurrentButton
             // values.
-            Button button2 = CurrentButtons.Find(button => button.ID == CurrentButton);
-            button2.Active = true;
+            Button theButton = CurrentButtons.Find(button => button.ID == CurrentButton);
+            theButton.Active = true;
             foreach (Button button in CurrentButtons)
             {
                 if (button.Active == true)

@@ -80,14 +80,14 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
 
         public void Update()
         {
-            string buttonClicked = "";
-            // buttonClicked is filled by the call but not read here.
-            ControlBase.MenuState m = ControlBase.GetPauseMenuMovement(out buttonClicked);
+            string keyPressed = "";
+            // keyPressed is filled by the call but not read here.
+            ControlBase.MenuState movement = ControlBase.GetPauseMenuMovement(out keyPressed);
 
 
             // Up and Down only clear the Active flag and move the index; the newly highlighted
             // button is set Active further down, after wrapping.
-            if (m == ControlBase.MenuState.Up)
+            if (movement == ControlBase.MenuState.Up)
             {
                 foreach (Button b in CurrentButtons)
                 {
@@ -100,7 +100,7 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                 }
             }
 
-            if (m == ControlBase.MenuState.Down)
+            if (movement == ControlBase.MenuState.Down)
             {
                 foreach (Button b in CurrentButtons)
                 {
@@ -115,7 +115,7 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
 
             // Right raises the highlighted setting by one step up to its cap. The volume branches
             // apply only if a button carries those events; none here does.
-            if (m == ControlBase.MenuState.Right)
+            if (movement == ControlBase.MenuState.Right)
             {
                 foreach (Button b in CurrentButtons)
                 {
@@ -188,7 +188,7 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                 }
             }
 
-            if (m == ControlBase.MenuState.Left)
+            if (movement == ControlBase.MenuState.Left)
             {
                 foreach (Button b in CurrentButtons)
                 {
@@ -255,12 +255,12 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
 
             // Wrap only in the direction just moved: going Down past button 6 gives 7, which
             // becomes 1; going Up below 1 gives 0, which becomes 6.
-            if (CurrentButton > MaxButtons && m == ControlBase.MenuState.Down)
+            if (CurrentButton > MaxButtons && movement == ControlBase.MenuState.Down)
             {
                 CurrentButton = 1;
             }
 
-            if (CurrentButton < 1 && m == ControlBase.MenuState.Up)
+            if (CurrentButton < 1 && movement == ControlBase.MenuState.Up)
             {
                 CurrentButton = MaxButtons;
             }

@@ -65,9 +65,9 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
 			
 			if (this.StartGameTime + 2 < GlobalObjects.gameTimeObject.TotalGameTime.TotalSeconds)
 			{
-				String selection = "";
+				String keyPressed = "";
 				
-				ControlBase.MenuState state = ControlBase.GetPauseMenuMovement(out selection);
+				ControlBase.MenuState state = ControlBase.GetPauseMenuMovement(out keyPressed);
 				
 				// Start launches the level and applies the stored blackout setting. Once the game
 				// state leaves HowToPlay, this screen removes itself from the tracker.

@@ -78,9 +78,9 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
 
         public void Update()
         {
-            string theKey;
+            string keyPressed;
 
-            ControlBase.MenuState CallState = ControlBase.GetPauseMenuMovement(out theKey);
+            ControlBase.MenuState CallState = ControlBase.GetPauseMenuMovement(out keyPressed);
 
             // Moving clears the active flag and shifts the index by one for each active button
             // found. With exactly one active button this is a single step.

@@ -60,9 +60,9 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
 
         public void Update()
         {
-            string nullString = "";
+            string keyPressed = "";
             // This menu reads the same input as the pause menu.
-            ControlBase.MenuState movement = ControlBase.GetPauseMenuMovement(out nullString);
+            ControlBase.MenuState movement = ControlBase.GetPauseMenuMovement(out keyPressed);
 
             if (movement == ControlBase.MenuState.Up)
             {

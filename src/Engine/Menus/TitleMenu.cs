@@ -116,7 +116,7 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
 
         public void Update()
         {
-            string Direction = "";
+            string keyPressed = "";
 
             // No menu input is handled until a player has pressed Start and save storage has been
             // opened (the else branch).
@@ -140,7 +140,7 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                             Button.Text = "";
                     }
                 }
-                Engine.Controls.ControlBase.MenuState Updown = Controls.ControlBase.GetPauseMenuMovement(out Direction);
+                Engine.Controls.ControlBase.MenuState Updown = Controls.ControlBase.GetPauseMenuMovement(out keyPressed);
 
                 // Up is paired with the wrap to the last button further down.
                 if(Updown == Controls.ControlBase.MenuState.Up)
