@@ -186,7 +186,6 @@ namespace AldaTec.resistanceBlocks
                 || GlobalObjects.TheFirstFrost.Texture.Height > 2048 || GlobalObjects.TheFirstFrost.Texture.Width > 2048
                 || GlobalObjects.TheColorSpire.Texture.Height > 2048 || GlobalObjects.TheColorSpire.Texture.Width > 2048
                 || GlobalObjects.TheRedPlanet.Texture.Height > 2048 || GlobalObjects.TheRedPlanet.Texture.Width > 2048
-                || GlobalObjects.TheDarkFlame.Texture.Height > 2048 || GlobalObjects.TheDarkFlame.Texture.Width > 2048
                 )
             {
                 // This throw escapes LoadContent, so an oversized sheet stops the game before the

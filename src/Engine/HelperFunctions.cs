@@ -41,7 +41,7 @@ namespace AldaTec.resistanceBlocks.Engine
             // Returns only the size of the safe area; get its offset from ObserveTitleSafeX and
             // ObserveTitleSafeY.
             Viewport viewport = GlobalObjects.graphicsObject.GraphicsDevice.Viewport;
-            return new Vector2(viewport.TitleSafeArea.Width, GlobalObjects.graphicsObject.GraphicsDevice.Viewport.TitleSafeArea.Height);
+            return new Vector2(viewport.TitleSafeArea.Width, viewport.TitleSafeArea.Height);
         }
 
         /// <summary>
@@ -73,9 +73,7 @@ namespace AldaTec.resistanceBlocks.Engine
         public static Vector2 ObserveNonTitleSafeArea()
         {
             Viewport viewport = GlobalObjects.graphicsObject.GraphicsDevice.Viewport;
-            // The multiply by 1f turns the int width and height into floats for the Vector2.
-            return new Vector2(viewport.Width * 1f,
-                               GlobalObjects.graphicsObject.GraphicsDevice.Viewport.Height * 1f);
+            return new Vector2(viewport.Width, viewport.Height);
         }
 
         /// <summary>
@@ -151,17 +149,6 @@ namespace AldaTec.resistanceBlocks.Engine
                 return;
             }
 
-            //count the blocks that are not the active block
-            int index = 0;
-            // This count is never read below; only the sorted list decides the indexes.
-            foreach (int id in GlobalObjects.CurrentObjectTracker.ActiveBlocks.Keys)
-            {
-                if (id != GlobalObjects.activeBlockID)
-                {
-                    index++;
-                }
-            }
-
             //create a temporary 'sorted' list by X position for the available blocks.  The sort should ignore
             //flipping blocks
             List<DoubleBlock> sortedActiveBlocks = new List<DoubleBlock>();
@@ -175,16 +162,14 @@ namespace AldaTec.resistanceBlocks.Engine
                     sortedActiveBlocks.Add(v.Value);
                 }
             }
-            // The comparison is reversed (d2 against d1), so the list is in descending X order and
+            // The comparison is reversed (B2 against B1), so the list is in descending X order and
             // index 0 is the block furthest right.
             sortedActiveBlocks.Sort((DoubleBlock B1, DoubleBlock B2) =>
             {
                 int comparison = -1;
                 if (B1 != null && B2 != null)
                 {
-                    DoubleBlock d1 = B1 as DoubleBlock;
-                    DoubleBlock d2 = B2 as DoubleBlock;
-                    if (d1 != null) comparison = d2.BlockPosition.X.CompareTo(d1.BlockPosition.X);
+                    comparison = B2.BlockPosition.X.CompareTo(B1.BlockPosition.X);
                 }
                 else
                 {

@@ -32,7 +32,7 @@ namespace AldaTec.resistanceBlocks.Engine
                 int p = 0;
                 // Converts a probability to a whole number of percent. For example, 0.25 gives 25
                 // copies of that key. The conversion rounds, so fractions of a percent are lost.
-                for (int l = Convert.ToInt32((Convert.ToDouble(GlobalObjects.BlockProbabilities[e.Key].ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture) * 100), CultureInfo.InvariantCulture); p < l; p++)
+                for (int l = Convert.ToInt32(e.Value * 100, CultureInfo.InvariantCulture); p < l; p++)
                 {
                     BlockList.Add(e.Key);
                 }
@@ -71,7 +71,7 @@ namespace AldaTec.resistanceBlocks.Engine
         {
             // Each key is picked with a chance of its count out of 100. CreateNumberList must have
             // run first.
-            return Convert.ToInt32(BlockList[GlobalObjects.randomNumber.Next(0, BlockList.Count)].ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+            return BlockList[GlobalObjects.randomNumber.Next(0, BlockList.Count)];
         }
 
         /// <summary>

@@ -19,10 +19,7 @@ namespace AldaTec.resistanceBlocks.Engine.Audio
 
         #endregion Fields
     }
-}
 
-namespace AldaTec.resistanceBlocks.Engine.Audio
-{
     public class AudioObject : AudioObjectBase
     {
         #region Constructor

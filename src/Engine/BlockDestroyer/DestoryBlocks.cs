@@ -48,16 +48,8 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                     }
                     else if (b1 != null && b2 != null)
                     {
-                        // In the same column and across columns alike, the higher Y (lower in
-                        // the grid) comes first, so the order stays consistent.
-                        if (b1.BlockPosition.X.Equals(b2.BlockPosition.X))
-                        {
-                            returnVal = b2.BlockPosition.Y.CompareTo(b1.BlockPosition.Y);
-                        }
-                        else
-                        {
-                            returnVal = b2.BlockPosition.Y.CompareTo(b1.BlockPosition.Y);
-                        }
+                        // The higher Y (lower in the grid) comes first.
+                        returnVal = b2.BlockPosition.Y.CompareTo(b1.BlockPosition.Y);
                     }
                 }
                 else if (db1 != null && db2 != null)
@@ -72,14 +64,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                     }
                     else if (db1 != null && db2 != null)
                     {
-                        if (db1.BlockPosition.X.Equals(db2.BlockPosition.X))
-                        {
-                            returnVal = db2.BlockPosition.Y.CompareTo(db1.BlockPosition.Y);
-                        }
-                        else
-                        {
-                            returnVal = db2.BlockPosition.Y.CompareTo(db1.BlockPosition.Y);
-                        }
+                        returnVal = db2.BlockPosition.Y.CompareTo(db1.BlockPosition.Y);
                     }
                 }
                 else if (db1 != null && b2 != null)
@@ -94,14 +79,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                     }
                     else if (db1 != null && b2 != null)
                     {
-                        if (db1.BlockPosition.X.Equals(b2.BlockPosition.X))
-                        {
-                            returnVal = b2.BlockPosition.Y.CompareTo(db1.BlockPosition.Y);
-                        }
-                        else
-                        {
-                            returnVal = b2.BlockPosition.Y.CompareTo(db1.BlockPosition.Y);
-                        }
+                        returnVal = b2.BlockPosition.Y.CompareTo(db1.BlockPosition.Y);
                     }
                 }
                 else if (b1 != null && db2 != null)
@@ -116,14 +94,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                     }
                     else if (b1 != null && db2 != null)
                     {
-                        if (b1.BlockPosition.X.Equals(db2.BlockPosition.X))
-                        {
-                            returnVal = db2.BlockPosition.Y.CompareTo(b1.BlockPosition.Y);
-                        }
-                        else
-                        {
-                            returnVal = db2.BlockPosition.Y.CompareTo(b1.BlockPosition.Y);
-                        }
+                        returnVal = db2.BlockPosition.Y.CompareTo(b1.BlockPosition.Y);
                     }
                 }
                 else

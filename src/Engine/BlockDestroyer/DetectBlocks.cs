@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using AldaTec.resistanceBlocks.Static;
 using AldaTec.resistanceBlocks.Engine.BlockBuilder;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
@@ -29,14 +28,13 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                 if (checkBlock != null)
                 {
                     //get blocks whose type is one of the level's power block types
-                    if (GlobalObjects.ActiveLevel.PowerBlockTypes.Contains(checkBlock.TopBlock.BlockType.ToString(CultureInfo.InvariantCulture))
+                    if (GlobalObjects.ActiveLevel.PowerBlockTypes.Contains(checkBlock.TopBlock.BlockType)
                         && checkBlock.TopBlock.CurrentState == BlockBase.BlockState.Passive)
                     {
                         if (checkBlock.TopBlock.CurrentState == BlockBase.BlockState.Passive)
                             powerBlocks.Add(checkBlock.TopBlock);
                     }
-                    else if (GlobalObjects.ActiveLevel.PowerBlockTypes.Contains(checkBlock.BottomBlock.BlockType.ToString(CultureInfo.InvariantCulture))
-                             && checkBlock.BottomBlock.CurrentState == BlockBase.BlockState.Passive
+                    else if (GlobalObjects.ActiveLevel.PowerBlockTypes.Contains(checkBlock.BottomBlock.BlockType)
                              && checkBlock.BottomBlock.CurrentState == BlockBase.BlockState.Passive)
                     {
                         powerBlocks.Add(checkBlock.BottomBlock);
@@ -48,7 +46,7 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
             {
                 // Cleared for each power block so the count below reflects just this group.
                 blocksToDestroySingleLoop.Clear();
-                if (powerBlock.BlockType.ToString(CultureInfo.InvariantCulture) == "Power" && powerBlock.CurrentState == BlockBase.BlockState.Passive)
+                if (powerBlock.BlockType == "Power" && powerBlock.CurrentState == BlockBase.BlockState.Passive)
                 {
                     // blocksToDestroySingleLoop collects only the blocks matched from this one
                     // power block. A power block with no matching neighbour is therefore not
@@ -59,12 +57,12 @@ namespace AldaTec.resistanceBlocks.Engine.BlockDestroyer
                         blocksToDestroy.Add(powerBlock);
                     }
                 }
-                else if (powerBlock.BlockType.ToString(CultureInfo.InvariantCulture) == "Chainsaw" && powerBlock.CurrentState == BlockBase.BlockState.Passive)
+                else if (powerBlock.BlockType == "Chainsaw" && powerBlock.CurrentState == BlockBase.BlockState.Passive)
                 {
                     ChainsawBlockDetection(powerBlock);
                     blocksToDestroy.Add(powerBlock);
                 }
-                else if (powerBlock.BlockType.ToString(CultureInfo.InvariantCulture) == "Molotov" && powerBlock.CurrentState == BlockBase.BlockState.Passive)
+                else if (powerBlock.BlockType == "Molotov" && powerBlock.CurrentState == BlockBase.BlockState.Passive)
                 {
                     MolotovBlockDetection(powerBlock);
                     blocksToDestroy.Add(powerBlock);

@@ -138,25 +138,19 @@ namespace AldaTec.resistanceBlocks.Engine.LevelBuilder
         /// </summary>
         public void SetTiming()
         {
-            int timing = 0;
-
             switch (GlobalObjects.CurrentDifficulty)
             {
                 case GlobalObjects.Difficulty.Easy:
-                    timing = 8000;
-                    NewPieceTiming = timing;
+                    NewPieceTiming = 8000;
                     break;
                 case GlobalObjects.Difficulty.Normal:
-                    timing = 4000;
-                    NewPieceTiming = timing;
+                    NewPieceTiming = 4000;
                     break;
                 case GlobalObjects.Difficulty.Hard:
-                    timing = 2000;
-                    NewPieceTiming = timing;
+                    NewPieceTiming = 2000;
                     break;
                 case GlobalObjects.Difficulty.Impossible:
-                    timing = 1000;
-                    NewPieceTiming = timing;
+                    NewPieceTiming = 1000;
                     break;
             }
         }
@@ -167,31 +161,24 @@ namespace AldaTec.resistanceBlocks.Engine.LevelBuilder
         /// </summary>
         public void SetTimingNextLevel()
         {
-            int timing = 0;
-
             switch (GlobalObjects.CurrentDifficulty)
             {
                 case GlobalObjects.Difficulty.Easy:
-                    timing = 8000;
-                    NewPieceTiming = timing;
+                    NewPieceTiming = 8000;
                     break;
                 case GlobalObjects.Difficulty.Normal:
-                    timing = 4000;
-                    NewPieceTiming = timing;
+                    NewPieceTiming = 4000;
                     break;
                 case GlobalObjects.Difficulty.Hard:
-                    timing = 2000;
-                    NewPieceTiming = timing;
+                    NewPieceTiming = 2000;
                     break;
                 case GlobalObjects.Difficulty.Impossible:
-                    timing = 1000;
-                    NewPieceTiming = timing;
+                    NewPieceTiming = 1000;
                     break;
                 case GlobalObjects.Difficulty.Increasing:
                     if(NewPieceTiming > 500)
                     {
-                        timing = -50;
-                        NewPieceTiming += timing;
+                        NewPieceTiming -= 50;
                     }
                     else
                     {

@@ -336,9 +336,8 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
                     {
                         Static.GlobalObjects.FontsToDraw.Add(new Engine.Graphics.FontDraw(TitleFont, "Use the Right Thumbstick to choose a level.", new Vector2((HelperFunctions.ObserveTitleSafeArea().X) / 2 + 50, HelperFunctions.ObserveTitleSafeArea().Y - 30), Color.Red));
                         Static.GlobalObjects.FontsToDraw.Add(new Engine.Graphics.FontDraw(TitleFont, "Press X to add it to your current playlist.", new Vector2((HelperFunctions.ObserveTitleSafeArea().X) / 2 + 50, HelperFunctions.ObserveTitleSafeArea().Y - 10), Color.Red));
-                        // Clamp(200, 200, 255) always yields 200, so the custom overlay is drawn
-                        // at a fixed alpha of 200.
-                        Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Title-Menu-Custom"), new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Clamp(200f, 200f, 255f)));
+                        // The custom overlay is drawn at a fixed alpha of 200.
+                        Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Title-Menu-Custom"), new Color((byte)0, (byte)0, (byte)0, (byte)200));
                         foreach (Button SecondaryButton in SecondaryButtons)
                         {
                             SecondaryButton.DrawImageButton("&");
@@ -352,10 +351,9 @@ namespace AldaTec.resistanceBlocks.Engine.Menus
             }
             else
             {
-                // The same clamp pattern with all three values at 255 gives full opacity behind
-                // the "press Start" prompt.
-                Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Title-Menu-Custom"), new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Clamp(255f, 255f, 255f)));
-                Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Level-Board"), new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Clamp(255f, 255f, 255f)));
+                // Full opacity behind the "press Start" prompt.
+                Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Title-Menu-Custom"), new Color((byte)0, (byte)0, (byte)0, (byte)255));
+                Static.GlobalObjects.spriteBatchObject.Draw(Static.GlobalObjects.TitleMenu.Texture, new Rectangle((int)MenuPosition.X, (int)MenuPosition.Y, (int)MenuSize.X, (int)MenuSize.Y), Static.GlobalObjects.TitleMenu.SourceRectangle("Level-Board"), new Color((byte)0, (byte)0, (byte)0, (byte)255));
                 Static.GlobalObjects.FontsToDraw.Add(new Engine.Graphics.FontDraw(TitleFont, "P L E A S E    P R E S S    S T A R T", new Vector2((HelperFunctions.ObserveTitleSafeArea().X) / 2, HelperFunctions.ObserveTitleSafeArea().Y / 2), Color.Red));
             }
         }
